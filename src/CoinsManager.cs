@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CoinsManager : MonoBehaviour {
+
+	public CoinsManager(){
+	}
+
+
+	private void Start(){
+	}
+
+	private void Update(){
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour: Start and Update are empty.
+/// </summary>
+public class SceneController : MonoBehaviour 
+{
+	void Start () 
+	{
+
+	}
+
+	void Update () 
+	{
+	
+	}
+}

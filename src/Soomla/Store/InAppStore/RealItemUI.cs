@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Soomla.Store.InAppStore
+{
+    public class RealItemUI : StoreItemUI
+    {
+
+
+    }
+
+}
