@@ -1,5 +1,6 @@
 using UnityEngine;
 using Soomla.Store;
+using InAppStore = Soomla.Store.InAppStore;
 
 public class Booster : MonoBehaviour 
 {

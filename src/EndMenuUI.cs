@@ -11,7 +11,7 @@ public class EndMenuUI : UIWindow
     [SerializeField] Text scoreText, coinsText,recordText;
     [SerializeField] Button leaderboardButton;
 
-    public override void InitWindow(WindowArgs args)
+    public override void InitWindow(WindowArgs args = null)
     {
         gameObject.SetActive(true);
         coinsText.text = GamePrefs.GetPlayerMoney().ToString("#0000");

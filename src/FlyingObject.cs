@@ -42,12 +42,8 @@ public class FlyingObject : CollidingObject
         Die();
     }
 
-    /// <summary>
-    /// Spawns the particle only, without destroying the object. Subclasses that must disappear,
-    /// such as Bird, destroy themselves.
-    /// </summary>
     public override void Die()
     {
-        SpawnDieParticle();
+        base.Die();
     }
 }

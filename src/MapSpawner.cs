@@ -69,7 +69,7 @@ public class MapSpawner : MonoBehaviour
     public void GetAndAttachBlockByID(int blocksTypeId)
     {
         BlockType blockType = blocksTypes[blocksTypeId];
-        // Each call instantiates a new block and grows that type's pool by one.
+        // Reuses a free pooled block other than the player's; the pool grows only when none is free.
         Block block = blockType.GetFreeBlock(playerBlock);
         block.transform.AttachToPoint(lastBlocks[0].transform);
         block.Activate();
@@ -182,6 +182,9 @@ public class MapSpawner : MonoBehaviour
 
         public Block GetFreeBlock(Block exc = null)
         {
+            foreach (Block b in blocksPool)
+                if (!b.IsActive && b != exc)
+                    return b;
             blocksPool = AddBlock(blocksPool, CreateAndDeactivateBlock<Block>());
             return blocksPool[blocksPool.Length - 1];
         }

@@ -6,7 +6,7 @@ public class PauseMenuUI : UIWindow
 {
     [SerializeField] RawImage blurPlane;
 
-    public override void InitWindow(WindowArgs args)
+    public override void InitWindow(WindowArgs args = null)
     {
         base.InitWindow(args);
         StartCoroutine(CaptureBG());

@@ -233,7 +233,7 @@ public class PlayerController : MonoBehaviour
         distanceOffset += (int)tD;
 
 		Vector3 cameraPos = CameraFollow.playerCamera.transform.position;
-		cameraPos.z = playerPawn.Location.x;
+		cameraPos.z = playerPawn.Location.z;
 		CameraFollow.playerCamera.transform.position = cameraPos;
 
         playerPawn.LoseShift();

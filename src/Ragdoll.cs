@@ -53,6 +53,7 @@ public class Ragdoll : MonoBehaviour {
 	public void CopyRagdollFromCharacterAndActivate (Transform originalCharacter, Vector3 force = new Vector3 ())
 	{
 		transform.position = originalCharacter.position;
+		CopyPositionFromSameCharacter(originalCharacter.GetComponentsInChildren<Transform>());
         // Detached so the ragdoll stays in the world instead of following its old parent.
         transform.parent = null;
 		// The impulse goes only to the first rigidbody found, which is the topmost one in the

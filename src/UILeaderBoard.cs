@@ -27,7 +27,7 @@ public class UILeaderBoard : UIWindow {
 
             try
             {
-                Social.LoadScores("YOUR_LEADERBOARD_ID", scores =>
+                Social.LoadScores(SocialWorld.scoreLeaderboardID, scores =>
                 {
                     for (int c = 0; c < highestScores.Length; c++)
                     {

@@ -13,7 +13,7 @@ public class UIWindow : MonoBehaviour
     /// <summary>
     /// Opening only activates the object; subclasses fill their content around this call.
     /// </summary>
-    public virtual void InitWindow(UIWindow.WindowArgs args)
+    public virtual void InitWindow(UIWindow.WindowArgs args = null)
     {
         this.gameObject.SetActive(true);
     }

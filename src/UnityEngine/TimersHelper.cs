@@ -72,7 +72,7 @@ namespace UnityEngine
 
     public static class Timers
     {
-        public static void TickTimer(Timer timer)
+        public static void TickTimer(this Timer timer)
         {
             if(!timer.IsDone())
             {
