@@ -65,6 +65,12 @@ namespace UnityEngine
         public static void Reset()
         {
             Coroutine.StopEverything();
+            // Like quitting: scripts get OnDisable and OnDestroy, so the game's own statics let go.
+            foreach (var go in GameObject.all.ToArray())
+            {
+                try { if (go.transformRef.parentRef == null) Lifecycle.DestroyNow(go); }
+                catch (System.Exception) { }
+            }
             foreach (var go in GameObject.all.ToArray())
             {
                 foreach (var c in go.components) c.destroyed = true;
