@@ -7,12 +7,9 @@ using UnityEngine.SocialPlatforms.Impl;
 
 namespace GooglePlayGames
 {
-    public class PlayGamesPlatform : ISocialPlatform
+    public class PlayGamesPlatform : Local
     {
         static PlayGamesPlatform instance;
-
-        readonly LocalUser user = new LocalUser("player-1", "Play Games Player");
-        readonly ScoreBook book = new ScoreBook();
 
         static PlayGamesPlatform()
         {
@@ -20,7 +17,7 @@ namespace GooglePlayGames
             Host.resetHooks.Add(() => instance = null);
         }
 
-        PlayGamesPlatform() { }
+        PlayGamesPlatform() : base(new LocalUser("player-1", "Play Games Player")) { }
 
         public static PlayGamesPlatform Instance
         {
@@ -36,36 +33,6 @@ namespace GooglePlayGames
         {
             Social.Active = Instance;
             return Instance;
-        }
-
-        public ILocalUser localUser { get { return user; } }
-
-        /// <summary>Fails (false) when the player has not signed in or the board id is empty.</summary>
-        public void ReportScore(long score, string board, System.Action<bool> callback)
-        {
-            bool ok = user.authenticated && !string.IsNullOrEmpty(board);
-            if (ok) book.Add(board, score, user.id);
-            if (callback != null) callback(ok);
-        }
-
-        /// <summary>The board's scores, best first (none when the player has not signed in).</summary>
-        public void LoadScores(string leaderboardID, System.Action<IScore[]> callback)
-        {
-            IScore[] scores = user.authenticated ? book.Get(leaderboardID, this) : new IScore[0];
-            if (callback != null) callback(scores);
-        }
-
-        public ILeaderboard CreateLeaderboard()
-        {
-            return new Leaderboard(this);
-        }
-
-        public void LoadScores(ILeaderboard board, System.Action<bool> callback)
-        {
-            var own = board as Leaderboard;
-            bool ok = own != null && user.authenticated;
-            if (own != null) own.SetScores(ok ? book.Get(own.id, this) : new IScore[0], user.id);
-            if (callback != null) callback(ok);
         }
 
         /// <summary>Prints the board with its scores, best first.</summary>

@@ -96,8 +96,15 @@ namespace UnityEngine.SocialPlatforms
     /// <summary>The default platform: one local player who signs in at once, and scores in memory.</summary>
     public class Local : ISocialPlatform
     {
-        readonly LocalUser user = new LocalUser("0", "Local Player");
-        readonly ScoreBook book = new ScoreBook();
+        internal readonly LocalUser user;
+        internal readonly ScoreBook book = new ScoreBook();
+
+        public Local() : this(new LocalUser("0", "Local Player")) { }
+
+        internal Local(LocalUser user)
+        {
+            this.user = user;
+        }
 
         public ILocalUser localUser { get { return user; } }
 
