@@ -46,12 +46,6 @@ namespace UnityEngine
             set { prefsPath = value; PlayerPrefs.Load(); }
         }
 
-        public static void ScreenSize(int width, int height)
-        {
-            Screen.screenWidth = width;
-            Screen.screenHeight = height;
-        }
-
         public static bool InternetReachable
         {
             get { return Application.reachability != NetworkReachability.NotReachable; }
@@ -60,7 +54,7 @@ namespace UnityEngine
 
         // Destroys every object (no messages sent), stops coroutines, clears input, pending loads and destroys,
         // the kept exceptions, and puts time, FrameTime, screen, reachability and PointerOverUI back to their
-        // defaults; the parts' reset hooks run. Kept: registered scenes (ClearScenes() forgets them), layer names,
+        // defaults; the parts' reset hooks run. Kept: registered scenes, layer names,
         // PlayerPrefs (path and values), Quiet and RethrowExceptions.
         public static void Reset()
         {
@@ -153,8 +147,6 @@ namespace UnityEngine
             scenes.RemoveAll(s => s.index == index || s.name == name);
             scenes.Add(new Scene { index = index, name = name, build = build });
         }
-
-        public static void ClearScenes() { scenes.Clear(); }
 
         // Loads a registered scene now, as the player loads its first scene: objects not kept by DontDestroyOnLoad
         // are destroyed, the scene is built, loadedLevel is set. No OnLevelWasLoaded.
@@ -358,12 +350,6 @@ namespace UnityEngine
 
         // The touches the next frame sees. After each frame a Began or Moved touch becomes Stationary (no delta)
         // and an Ended or Canceled one is removed, so a touch reported once is not reported again.
-        public static Touch[] Touches
-        {
-            get { return (Touch[])Input.touchList.Clone(); }
-            set { Input.touchList = value == null ? new Touch[0] : (Touch[])value.Clone(); }
-        }
-
         public static void BeginTouch(int fingerId, Vector2 position) { PutTouch(fingerId, position, TouchPhase.Began, true); }
         public static void MoveTouch(int fingerId, Vector2 position) { PutTouch(fingerId, position, TouchPhase.Moved, false); }
         public static void EndTouch(int fingerId, Vector2 position) { PutTouch(fingerId, position, TouchPhase.Ended, false); }
