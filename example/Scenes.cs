@@ -10,7 +10,8 @@ using UnityEngine.UI;
 public static class Scenes
 {
     // Ragdoll.cs turns off collisions between layers 9 and 10 by number: the player and its ragdoll.
-    public const int RoadLayer = 8, PlayerLayer = 9, RagdollLayer = 10, CollideLayer = 11;
+    // Unity's built-in "Ignore Raycast" layer keeps the trigger volumes out of unmasked queries.
+    public const int IgnoreRaycastLayer = 2, RoadLayer = 8, PlayerLayer = 9, RagdollLayer = 10, CollideLayer = 11;
 
     // Track layout (metres along z). The pawn starts at PlayerStart; the start block runs from StartBlockZ for
     // StartLength; every random block is BlockLength long with a 2 m high obstacle ObstacleAt from its start.
@@ -214,18 +215,20 @@ public static class Scenes
 
     // ---------------- track ----------------
 
-    // A block: its trigger (the first collider) attaches the next block; VertexSnap points at its start and end;
-    // the road; coins; an obstacle; a trigger that sends a bird. SafeBlock when named so, with its spawn point.
+    // A block: its trigger (the first collider), tall enough for a pawn flying over the road, attaches the next
+    // block; VertexSnap points at its start and end; the road; coins; an obstacle; a trigger that sends a bird.
+    // SafeBlock when named so, with its spawn point. The block and its triggers are on the Ignore Raycast layer.
     public static GameObject RoadBlock(string name, float length, bool coins, bool obstacle, bool flying)
     {
         GameObject block = null;
         Host.Build(() =>
         {
             block = Obj(name, null, Vector3.zero);
+            block.layer = IgnoreRaycastLayer;
             var trigger = block.AddComponent<BoxCollider>();
             trigger.isTrigger = true;
-            trigger.center = new Vector3(0f, 0.6f, 10f);
-            trigger.size = new Vector3(8f, 1.2f, 20f);
+            trigger.center = new Vector3(0f, 15f, 10f);
+            trigger.size = new Vector3(8f, 30f, 20f);
             Block b;
             if (name == "SafeBlock")
             {

@@ -64,6 +64,37 @@ public class J12_Enemies : GameTest
         Assert.Equal(1, Stars());
     }
 
+    // The screen point over a world point: the inverse of the main camera's ScreenPointToRay.
+    static Vector3 OnScreen(Vector3 p)
+    {
+        var cam = Camera.main;
+        var l = Quaternion.Inverse(cam.transform.rotation) * (p - cam.transform.position);
+        float t = (float)System.Math.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
+        return new Vector3((l.x / l.z / t / cam.aspect + 1f) * Screen.width / 2f, (l.y / l.z / t + 1f) * Screen.height / 2f);
+    }
+
+    [Theory]
+    [InlineData(typeof(Bird))]
+    [InlineData(typeof(Rocket))]
+    public void HoldingATapOnAFlyingEnemyWithATriggerColliderShootsIt(System.Type type)
+    {
+        var go = Spawn(type, 25, 3f);
+        go.GetComponent<Collider>().isTrigger = true;
+        Host.Step();
+        Vector3 at = go.transform.position;
+        Host.PressMouse();
+        for (int i = 0; i < 60 && go != null; i++)
+        {
+            at = go.transform.position;
+            Host.SetMousePosition(OnScreen(at));
+            Host.Step();
+        }
+        Assert.True(go == null);
+        Host.Step(3);
+        Assert.Equal(1, Stars());
+        Assert.Equal(at, GameObject.Find("HitStar(Clone)").transform.position);
+    }
+
     [Theory]
     [InlineData(typeof(Bird), 10f)]
     [InlineData(typeof(Freesby), 5f)]

@@ -64,6 +64,19 @@ public class J14_Pawns : GameTest
     }
 
     [Fact]
+    public void TheBlocksGoOnUnderTheDragonSoTheBikerRidesOnWhenItsTimeIsUp()
+    {
+        var pc = J12_Enemies.Race(30);
+        Host.TapKey(KeyCode.Alpha3);
+        Host.StepSeconds(21f);
+        var biker = Assert.IsType<BikerPawn>(pc.GetPlayer);
+        float z = biker.Location.z;
+        Host.StepSeconds(1f);
+        Assert.InRange(biker.Location.y, 1f, 1.5f);
+        Assert.InRange(biker.Location.z - z, 8f, 16f);
+    }
+
+    [Fact]
     public void DragonHittingAnObstacleSmashesItAndHandsBackToTheBiker()
     {
         var pc = J12_Enemies.Race(30);

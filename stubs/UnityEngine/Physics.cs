@@ -340,9 +340,8 @@ namespace UnityEngine
 
         internal static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-        // Whether Raycast, SphereCast, CheckSphere and OverlapSphere see trigger colliders (the stand-in's rule:
-        // they do not; the host may switch it).
-        internal static bool queriesHitTriggers = false;
+        // Whether Raycast, SphereCast, CheckSphere and OverlapSphere see trigger colliders: they do, as in Unity.
+        internal static bool queriesHitTriggers = true;
 
         internal static int stepCount;   // physics steps run so far
 
