@@ -323,6 +323,7 @@ public class BearPawn : PlayerPawn
 
     public BearStates SetBearState(BearStates state)
     {
+        bearState = state;
         switch (state)
         {
             case BearStates.dead: break;

@@ -16,6 +16,9 @@ public class Grenade : Ammo {
 
 		CheckHit ();
 
+		timer += Time.deltaTime;
+		if ( !IsAnyTimeLeft () ) Deactivate ();
+
 		Vector3 dest = transform.forward;
 		// Each physics step eases the forward vector's y toward -0.5, bending the flight path
 		// downward into an arc.

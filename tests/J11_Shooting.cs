@@ -109,6 +109,18 @@ public class J11_Shooting : GameTest
     }
 
     [Fact]
+    public void GrenadeThatHitsNothingExpiresAfterItsLifetime()
+    {
+        var w = Gun<Weapon>(Bullet<Grenade>(0.3f), Vector3.zero);
+        w.Fire();
+        Host.StepSeconds(0.2f);
+        var grenade = GameObject.Find("B_Pool").GetComponentInChildren<Grenade>();
+        Assert.True(grenade.IsAlive);
+        Host.StepSeconds(0.3f);
+        Assert.False(grenade.IsAlive);
+    }
+
+    [Fact]
     public void TeslaBeamShootsWhatItHitsUntilAGestureStopsIt()
     {
         var pc = J12_Enemies.Race(10);

@@ -106,6 +106,20 @@ public class J14_Pawns : GameTest
     }
 
     [Fact]
+    public void BearStateFollowsJumpAndCrouch()
+    {
+        var bear = (BearPawn)J12_Enemies.Race(30, 1).GetPlayer;
+        SwipeUp();
+        Assert.Equal(BearPawn.BearStates.jump, bear.GetBearState);
+        Host.StepSeconds(2f);
+        bear.Crouch();
+        Host.Step();
+        Assert.Equal(BearPawn.BearStates.crouch, bear.GetBearState);
+        Host.StepSeconds(3.2f);
+        Assert.Equal(BearPawn.BearStates.idle, bear.GetBearState);
+    }
+
+    [Fact]
     public void BearRunsJumpsCrouchesAndThrows()
     {
         var pc = J12_Enemies.Race(30, 1);
