@@ -340,9 +340,6 @@ namespace UnityEngine
 
         internal static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-        // Whether Raycast, SphereCast, CheckSphere and OverlapSphere see trigger colliders: they do, as in Unity.
-        internal static bool queriesHitTriggers = true;
-
         internal static int stepCount;   // physics steps run so far
 
         static readonly int[] ignoredLayers = new int[32];   // bit b of [a]: layers a and b do not collide
@@ -441,7 +438,7 @@ namespace UnityEngine
         static bool Queryable(Collider c, int layerMask)
         {
             if (c.owner == null || (layerMask & (1 << (c.owner.layer & 31))) == 0) return false;
-            if (c is WheelCollider || (c.isTrigger && !queriesHitTriggers)) return false;
+            if (c is WheelCollider) return false;   // trigger colliders are seen, as in Unity
             return c.InPlay;
         }
 
