@@ -283,7 +283,7 @@ public class BasicBicycle : MonoBehaviour
 
 	public void Jump(){
 		
-		jumpsCount = jumpsCount > 1 ? 0 : jumpsCount;
+		jumpsCount = IsGrounded ? 0 : jumpsCount;
 
 		if (IsGrounded || !IsGrounded && jumpsCount == 1) {
 			
@@ -348,7 +348,7 @@ public class BasicBicycle : MonoBehaviour
 		vel.y = 0f;
 
 		if (vel.sqrMagnitude > maxSpeed ) {
-			vel *= maxSpeed / vel.sqrMagnitude;
+			vel *= Mathf.Sqrt(maxSpeed / vel.sqrMagnitude);
 			vel.y = BikeRB.velocity.y;
 			BikeRB.velocity = vel; 
 		}

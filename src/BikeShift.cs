@@ -122,7 +122,7 @@ public class BikeShift
                 windTrail.time = Mathf.Lerp(windTrail.time, 2, Time.deltaTime);
                 bicycle.LimitSpeed = Mathf.Lerp(bicycle.LimitSpeed, MaxSpeed, Time.deltaTime);
             }
-            else if (Timer <= 0 && bicycle.LimitSpeed > bicycle.DefaultMaxSpeed)
+            else if (Timer <= shiftAccelerationTime && bicycle.LimitSpeed > bicycle.DefaultMaxSpeed)
             {
                 windTrail.time = Mathf.Lerp(windTrail.time, 0, shiftLoseSpeed * Time.deltaTime);
                 bicycle.LimitSpeed = Mathf.Lerp(bicycle.LimitSpeed, bicycle.DefaultMaxSpeed / 2, shiftLoseSpeed * Time.deltaTime);

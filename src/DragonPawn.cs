@@ -29,8 +29,7 @@ public class DragonPawn : PlayerPawn {
     private float m_lifeTime = 20;
 
     /// <summary>
-    /// Clamps only on read; the setter stores the raw value. With step 2 and max 20, three jumps at
-    /// 20 store 26 but still read 20, and three crouches only bring the reading back to 20.
+    /// Kept between heightOffsetMin and heightOffsetMax, so a crouch at the top lowers it at once.
     /// </summary>
     private float HeightOffset
     {
@@ -40,7 +39,7 @@ public class DragonPawn : PlayerPawn {
         }
         set
         {
-            heightOffset = value;
+            heightOffset = Mathf.Clamp(value, heightOffsetMin, heightOffsetMax);
         }
     }
 

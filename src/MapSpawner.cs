@@ -124,7 +124,7 @@ public class MapSpawner : MonoBehaviour
                         return;
                     }
         }
-        while (i++ < maxRandomIterCount && !blocksTypes[rnd].RandomSpawn);
+        while (i++ < maxRandomIterCount);
 
         // The fallback always uses type 0, regardless of its RandomSpawn flag or the last type.
         GetAndAttachBlockByID(0);

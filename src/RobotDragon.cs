@@ -30,7 +30,7 @@ public class RobotDragon : FlyingObject
 
         transform.SetToGround(startHeightOffset);
 
-        roadLayer = LayerMask.NameToLayer("Road");
+        roadLayer = LayerMask.GetMask("Road");
     }
 
     protected override void Move()

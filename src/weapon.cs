@@ -74,6 +74,7 @@ public class Weapon : MonoBehaviour
             return;
         }
 
+        reloaded = false;
         StartCoroutine(FindFreeBullet());
     }
 

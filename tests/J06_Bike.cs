@@ -53,6 +53,19 @@ public class J06_Bike : GameTest
     }
 
     [Fact]
+    public void EachJumpFromTheGroundAllowsOneAirJump()
+    {
+        Race();
+        pawn.Jump();
+        Host.StepSeconds(0.3f);
+        for (int i = 0; i < 300 && !bike.IsGrounded; i++) Host.Step();
+        pawn.Jump();
+        Host.StepSeconds(0.3f);
+        pawn.Jump();
+        Assert.Equal(10f, body.velocity.y, 3);
+    }
+
+    [Fact]
     public void AJumpDoesATrick()
     {
         Race();
@@ -100,6 +113,7 @@ public class J06_Bike : GameTest
         Assert.True(gearHot.color.a > 0.9f && gear.color.a < 0.1f);
         Host.StepSeconds(1f);
         Assert.NotEqual(BasicBicycle.BikeStates.Shifting, bike.BikeState);
+        Assert.True(bike.LimitSpeed <= bike.DefaultMaxSpeed);
         Assert.False(trail.enabled);
         Host.StepSeconds(3f);
         Assert.InRange(gear.color.a, 0.2f, 0.3f);

@@ -115,6 +115,12 @@ public class J08_Track : GameTest
             ms.GetAndAttachRandomBlock();
             Assert.NotEqual(prev, prev = Last(ms)[0].name);
         }
+        ms = Spawner(Type<Block>("Plain", false), Type<Block>("Road", true), Type<Block>("Hill", true));
+        for (int i = 0; i < 20; i++)
+        {
+            ms.GetAndAttachRandomBlock();
+            Assert.NotEqual("Plain(Clone)", Last(ms)[0].name);
+        }
     }
 
     [Fact]

@@ -65,8 +65,7 @@ public class J11_Shooting : GameTest
     public void ReloadBlocksRefireUntilItEnds()
     {
         var w = Gun<Weapon>(Bullet<Ammo>(1f), Vector3.zero);
-        w.Fire();
-        Host.StepSeconds(0.1f);
+        for (int i = 0; i < 6; i++) { w.Fire(); Host.Step(); }
         Assert.Single(Flying());
         Assert.False(w.isReloaded);
         w.Fire();

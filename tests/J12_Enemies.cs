@@ -112,6 +112,16 @@ public class J12_Enemies : GameTest
     }
 
     [Fact]
+    public void RobotDragonKeepsTwoUnitsAboveTheRoad()
+    {
+        var d = Spawn(typeof(RobotDragon), 60);
+        Host.Step();
+        d.transform.position = new Vector3(0, 0.5f, d.transform.position.z);
+        Host.Step();
+        Assert.Equal(2f, d.transform.position.y, 1);
+    }
+
+    [Fact]
     public void DogWalksBackAndTurnsAtAnObstacle()
     {
         var wall = Spawn(typeof(CollidingObject), 80);
