@@ -72,6 +72,9 @@ public class CameraFollow : MonoBehaviour {
 
 		if ((cameraSettigns.m_cameraMode == CameraSettings.CameraMode.handheld)
 			|| (cameraSettigns.m_cameraMode == CameraSettings.CameraMode.steadycam)) {
+			// Handheld sway starts from level each step; steadycam eases back below.
+			if (cameraSettigns.m_cameraMode == CameraSettings.CameraMode.handheld)
+				transform.localRotation = Quaternion.identity;
 			var bias = Mathf.PerlinNoise (0, Time.time * m_SwaySpeed) - 0.5f;
 			var tiltBias = Mathf.PerlinNoise (0, Time.time * m_SwaySpeed + 100) - 0.5f;
 

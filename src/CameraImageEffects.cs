@@ -42,9 +42,9 @@ public class CameraImageEffects : MonoBehaviour {
 
 			while ( t < 1.0f ) {
 
-				// Dividing by timeScale undoes time scaling, so at speed 1 the fade ends after
-				// about one second of real time.
-				t += Time.deltaTime / Time.timeScale * speed;
+				// Unscaled time, so at speed 1 the fade ends after about one second of real time,
+				// paused or not.
+				t += Time.unscaledDeltaTime * speed;
 				// Lerping from the current colour eases the fade in quickly. When t reaches 1, the
 				// colour lands exactly on the target.
 				m_currentColor = Color.Lerp ( m_currentColor, m_targetColor, t );

@@ -14,6 +14,8 @@ public class DeathInteritial : MonoBehaviour
         if (activeADSObject != null && activeADSObject != gameObject)
             Destroy(activeADSObject);
 
+        if (interstitial != null)
+            interstitial.Destroy();
         interstitial = new InterstitialAd("YOUR_AD_UNIT_ID");
 
         interstitial.AdClosing += DestroyInterstitial;
@@ -44,6 +46,7 @@ public class DeathInteritial : MonoBehaviour
         if (!interstitial.IsLoaded())
         {
             interstitial.LoadAd(new AdRequest.Builder().Build());
+            interstitial.AdLoaded -= ShowInterstitial;
             interstitial.AdLoaded += ShowInterstitial;
         }
 		else if (showInterstitialLastTime <= Time.time - timeMinDifference)
@@ -58,6 +61,9 @@ public class DeathInteritial : MonoBehaviour
     private void DestroyInterstitial(object Sender, EventArgs e)
     {
         interstitial.Destroy();
+        // A destroyed ad can't load again: the next death loads a new one.
+        interstitial = new InterstitialAd("YOUR_AD_UNIT_ID");
+        interstitial.AdClosing += DestroyInterstitial;
     }
 
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 //custom methods extensions
 public static class Extension{
@@ -14,10 +15,10 @@ public static class Extension{
 		//in some cases unity color unparsing to wrong color, does we need to
 		//do safe cheking
 		if (bytes.Length == 4) {
-			float.TryParse (bytes [0], out c.r);
-			float.TryParse (bytes [1], out c.g);
-			float.TryParse (bytes [2], out c.b);
-			float.TryParse (bytes [3], out c.a);
+			float.TryParse (bytes [0], NumberStyles.Float, CultureInfo.InvariantCulture, out c.r);
+			float.TryParse (bytes [1], NumberStyles.Float, CultureInfo.InvariantCulture, out c.g);
+			float.TryParse (bytes [2], NumberStyles.Float, CultureInfo.InvariantCulture, out c.b);
+			float.TryParse (bytes [3], NumberStyles.Float, CultureInfo.InvariantCulture, out c.a);
 		}
 
 		return c;

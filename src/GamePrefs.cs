@@ -33,8 +33,8 @@ public static class GamePrefs
 	//shows if it's first game start or not
 	public static bool FirstStart {
 		get { return PlayerPrefs.GetInt ("FirstStart", 0) == 0;} 
-		set { if (value){PlayerPrefs.SetInt("FirstStart",1);} 
-			  else {PlayerPrefs.SetInt("FirstStart",0);}}
+		set { if (value){PlayerPrefs.SetInt("FirstStart",0);} 
+			  else {PlayerPrefs.SetInt("FirstStart",1);}}
 	}
 
 	//setting max Score

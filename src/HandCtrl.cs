@@ -40,7 +40,7 @@ public class HandCtrl : MonoBehaviour {
 			transform.eulerAngles = final;
 			transform.ClampRotation ( 90 );
 
-			targetBone.Rotate ( transform.eulerAngles );
+			targetBone.eulerAngles = transform.eulerAngles;
 		}
 	}
 

@@ -91,6 +91,7 @@ public class MusicController : MonoBehaviour
     {
         StopAllCoroutines();
         audioSource.Stop();
+        loopCounter = 0;
     }
 
     public void PlayMusic()
@@ -106,6 +107,7 @@ public class MusicController : MonoBehaviour
     {
         audioSource.clip = trackList[currentTrackIndex].Clip;
         audioSource.Play();
+        t = audioSource.clip.length;
         Debug.Log("Music: Play");
     }
 

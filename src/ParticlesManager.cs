@@ -44,8 +44,8 @@ public class ParticlesManager : MonoBehaviour {
 			}
 
 			// When every slot is busy, the first slot is returned anyway, so that effect gets
-			// restarted.
-			return particlesPool[0];
+			// restarted; an empty pool gives null.
+			return particlesPool.Length > 0 ? particlesPool[0] : null;
 		}
 
 	}

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 public class PauseMenuUI : UIWindow
 {
     [SerializeField] RawImage blurPlane;
+    Texture2D pic;
 
     public override void InitWindow(WindowArgs args = null)
     {
@@ -16,7 +17,9 @@ public class PauseMenuUI : UIWindow
     {
         blurPlane.enabled = false;
 
-        Texture2D pic = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+        // The last capture is released before a new one is made.
+        if (pic != null) Destroy(pic);
+        pic = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 
         yield return new WaitForEndOfFrame();
 

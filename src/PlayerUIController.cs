@@ -92,7 +92,7 @@ public class PlayerUIController : MonoBehaviour
 			{
 				// With a pause or end menu already open, Escape goes to the main menu (scene 1);
 				// otherwise it pauses.
-				if(pauseMenu.isActiveAndEnabled || endMenu.isActiveAndEnabled)
+				if(pauseMenu.isActiveAndEnabled || (endMenu != null && endMenu.isActiveAndEnabled))
 				{
 					LoadMainMenu();
 				}else

@@ -108,7 +108,7 @@ public class TutorialController : MonoBehaviour {
 	}
 
 	public void LeaveTutorial(){
-		GamePrefs.FirstStart = true;
+		GamePrefs.FirstStart = false;
 		World.world.LoadLevel (1);
 	}
 }

@@ -45,7 +45,7 @@ public class UILeaderBoard : UIWindow {
             catch (System.Exception ex)
             {
                 Debug.Log("UNITY/SOCIAL" + ex);
-                ShowMessage(ex.Message,false);
+                ShowMessage(ex.Message,true);
             }                              
             
         }

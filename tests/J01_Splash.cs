@@ -16,7 +16,7 @@ public class J01_Splash : GameTest
     [Fact]
     public void SplashLoadsTheMenuAdditivelyAndFadesTheLogoInAndOut()
     {
-        GamePrefs.FirstStart = true;
+        GamePrefs.FirstStart = false;
         Splash();
         Assert.Equal(0f, logo.color.a);
         Assert.Equal(Color.black, bg.color);

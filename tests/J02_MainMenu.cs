@@ -41,7 +41,7 @@ public class J02_MainMenu : GameTest
         Scenes.Register();
         Host.LoadLevel(1);
         GamePrefs.SetScore(120);
-        GamePrefs.FirstStart = true;
+        GamePrefs.FirstStart = false;
         GamePrefs.SetPlayerMoney(500);
         Host.Click("SettingsButton");
         Host.Click("ResetButton");

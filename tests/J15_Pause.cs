@@ -24,6 +24,10 @@ public class J15_Pause : GameTest
         Host.Step();
         Assert.True(blur.enabled);
         Assert.NotNull(blur.texture);
+        var first = blur.texture;
+        GameObject.Find("PauseMenu").GetComponent<PauseMenuUI>().InitWindow();
+        Host.Step();
+        Assert.True(first == null && blur.texture != null);
 
         Host.Click("ResumeButton");
         Assert.Equal(1f, Time.timeScale);
@@ -35,6 +39,7 @@ public class J15_Pause : GameTest
     public void EscapePausesAndEscapeAgainLoadsTheMainMenu()
     {
         Race();
+        Host.SetField(GameObject.Find("HUD").GetComponent<PlayerUIController>(), "endMenu", null);
         Host.TapKey(KeyCode.Escape);
         Assert.Equal(0f, Time.timeScale);
         Assert.NotNull(GameObject.Find("PauseMenu"));

@@ -33,7 +33,7 @@ public class J19_Camera : GameTest
     }
 
     [Fact]
-    public void StableCameraLevelsOutAndHandheldKeepsSwaying()
+    public void StableCameraLevelsOutAndHandheldSwaysWithoutDrifting()
     {
         Scenes.Register();
         Host.LoadLevel(2);
@@ -44,8 +44,9 @@ public class J19_Camera : GameTest
         Host.StepSeconds(3f);
         Assert.Equal(0f, Quaternion.Angle(cam.localRotation, Quaternion.identity), 1);
         settings.m_cameraMode = CameraSettings.CameraMode.handheld;
-        Host.StepSeconds(3f);
-        Assert.True(Quaternion.Angle(cam.localRotation, Quaternion.identity) > 5f);
+        Host.StepSeconds(3.5f);
+        Vector3 e = cam.localEulerAngles;
+        Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(0f, e.x)) + Mathf.Abs(Mathf.DeltaAngle(0f, e.y)), 0.001f, 1f);
     }
 
     [Fact]
@@ -59,7 +60,7 @@ public class J19_Camera : GameTest
             fx = Obj("Camera", Vector3.zero, typeof(CameraImageEffects)).GetComponent<CameraImageEffects>();
             Host.SetField(fx, "cameraFade", new CameraImageEffects.CameraFade());
         });
-        Time.timeScale = 0.5f;
+        Time.timeScale = 0f;
         fx.StartCoroutine(CameraImageEffects.cameraImageEffects.Fade.exec_FadeToColor(Color.white, new Color(0, 0, 0, 0), 1f));
         Host.StepSeconds(0.1f);
         Assert.InRange(panel.color.a, 0.05f, 0.95f);
@@ -92,7 +93,7 @@ public class J19_Camera : GameTest
         Host.Step();
         Assert.Equal(326.3f, look.transform.eulerAngles.x, 0);
         Assert.Equal(0f, look.transform.eulerAngles.y, 1);
-        hand.GetComponent<HandCtrl>().UpdateHand();
+        for (int i = 0; i < 2; i++) hand.GetComponent<HandCtrl>().UpdateHand();
         Assert.Equal(326.3f, hand.transform.eulerAngles.x, 0);
         Assert.Equal(326.3f, bone.transform.eulerAngles.x, 0);
         hand.GetComponent<HandCtrl>().ResetRotation();

@@ -41,10 +41,10 @@ public class J26_Prefs : GameTest
     [Fact]
     public void FirstStartIsClearedByMarkingItDoneAndBackByResettingIt()
     {
-        GamePrefs.FirstStart = true;
+        GamePrefs.FirstStart = false;
         Assert.False(GamePrefs.FirstStart);
         Assert.Equal(1, PlayerPrefs.GetInt("FirstStart"));
-        GamePrefs.FirstStart = false;
+        GamePrefs.FirstStart = true;
         Assert.True(GamePrefs.FirstStart);
     }
 }

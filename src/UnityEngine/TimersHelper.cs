@@ -66,7 +66,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            timeLeft = 0;
+            timeLeft = -1;
         }
     }
 

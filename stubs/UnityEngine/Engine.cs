@@ -28,6 +28,7 @@ namespace UnityEngine
 
         // In FixedUpdate (a fixed step), deltaTime is the fixed step, as in the engine.
         public static float deltaTime { get { return inFixedStep ? fixedStep : frameDelta; } }
+        public static float unscaledDeltaTime { get { return Host.FrameTime; } }
         public static float time { get { return (float)(inFixedStep ? fixedTimeValue : scaledTime); } }
 
         public static float timeScale
