@@ -139,9 +139,8 @@ public class PlayerUIController : MonoBehaviour
 	{
         while(delay > 0)
         {
-            // Counts real time rather than scaled time: at timeScale 0.5, a 0.01 s frame counts as
-            // 0.02.
-            delay -= Time.deltaTime / Time.timeScale;
+            // Counts real time rather than scaled time, paused or not.
+            delay -= Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
 

@@ -74,7 +74,10 @@ public class J09_Death : GameTest
         Race(40f);
         RideUntilDead();
         int distance = pc.TraveledDistance;
-        Host.StepSeconds(2.2f);
+        World.world.SetTimeScale(World.TimeScales.pause);
+        Host.StepSeconds(1f);
+        Assert.Null(GameObject.Find("EndMenu"));
+        Host.StepSeconds(1.2f);
         Assert.Equal(distance, pc.TraveledDistance);
         Assert.Equal(5000, GamePrefs.GetScore());
         Assert.Equal("5000", Text("EndRecord"));
