@@ -127,7 +127,6 @@ public class BikeTricks
 
     IEnumerator RotateAround()
     {
-        float sinStartTime = Time.time;
         Vector3 eul = default(Vector3);
         float sin = 0;
         while (sin < 1)

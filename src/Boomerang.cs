@@ -14,7 +14,7 @@ public class Boomerang : FlyingObject
     private float moveBackDistance = 40;
 
     private const float lifeTime = 6;
-    private float lifeTimer = 6;
+    private float lifeTimer = lifeTime;
 
     private float startHeight = 4;
     protected override void Start()

@@ -34,8 +34,6 @@ public static class Extension{
 
 	public static GameObject SpawnGameObject(GameObject obj,Vector3 position,Quaternion rotation){
 
-		GameObject go = Object.Instantiate (obj, position, rotation) as GameObject;
-
-		return go;
+		return Object.Instantiate (obj, position, rotation) as GameObject;
 	}
 }

@@ -5,7 +5,7 @@ public class FractionGun : Weapon {
 	const int ShootBulletsAmount = 5;
 	const float ShootOffsetRange = 0.3f;
 
-	float shootOffset = -0.3f;
+	float shootOffset = -ShootOffsetRange;
 
 	protected override void Start(){
 		base.Start();
@@ -20,7 +20,7 @@ public class FractionGun : Weapon {
 		int i = 0;
 		int bulletsCount = 0; 
 
-		while (bulletsCount <= ShootBulletsAmount  && i < 30) {
+		while (bulletsCount <= ShootBulletsAmount  && i < AmmoPoolSize) {
 			if(!ammoPool[i].IsAlive){
 				Shoot(ammoPool[i]);
 				bulletsCount++;

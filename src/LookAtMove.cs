@@ -38,7 +38,6 @@ public class LookAtMove : MonoBehaviour
        var eulerTarget = targetRotation.eulerAngles;
         eulerTarget.y = transform.eulerAngles.y;
         eulerTarget.z = transform.eulerAngles.z;
-        eulerTarget.x = eulerTarget.x;
  
        // Rotate towards the target point.
        transform.eulerAngles = eulerTarget;

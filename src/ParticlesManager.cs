@@ -30,7 +30,7 @@ public class ParticlesManager : MonoBehaviour {
 
 			for(int i = 0; i < poolSize; i++)
 			{
-				particlesPool[i] = (GameObject) Instantiate(particlePrefab);
+				particlesPool[i] = Instantiate(particlePrefab);
 				particlesPool[i].GetComponent<Particle>().Deactivate();
 			}
 		}

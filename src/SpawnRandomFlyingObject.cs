@@ -14,7 +14,7 @@ public class SpawnRandomFlyingObject : ActivateOnTriggerEnter
         // index can be chosen.
         if (canSpawn && Objects.Length > 0)
         {
-            var rObj = Instantiate(Objects[Random.Range(0, Objects.Length)], spawnPoint.position, Quaternion.identity);
+            Instantiate(Objects[Random.Range(0, Objects.Length)], spawnPoint.position, Quaternion.identity);
 
             if (OnlyOnce) canSpawn = false;
         }

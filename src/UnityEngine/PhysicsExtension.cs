@@ -11,7 +11,7 @@ namespace UnityEngine
 			hit = new RaycastHit ();
 
 			for(int i = 0; i < maxIter; i++){
-				if(Physics.Raycast (origin, direction, out hit, distance, (int)layer)){
+				if(Physics.Raycast (origin, direction, out hit, distance, layer)){
 					return true;
 				}
 			}
