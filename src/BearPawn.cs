@@ -120,7 +120,7 @@ public class BearPawn : PlayerPawn
          
         normalSphereColliderSettings.PasteToSphereCollider(sphereCollider);
 
-        camera.settigns = cameraSettings;
+        camera.settings = cameraSettings;
 
     }
 

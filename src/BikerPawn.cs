@@ -7,8 +7,8 @@ public class BikerPawn : PlayerPawn
     [SerializeField]
     Transform character;
     Ragdoll characterRagdoll;
-    protected float ShiftCullDownTime = 20;
-    protected float shiftCullDownTimer = 0;
+    protected float ShiftCoolDownTime = 20;
+    protected float shiftCoolDownTimer = 0;
     [SerializeField]
     GunControllerClass.GunCtrl PlayerGun;
     float shootingAnimTimer = 0;
@@ -22,7 +22,7 @@ public class BikerPawn : PlayerPawn
 
     public bool ReadyToShifting()
     {
-        return shiftCullDownTimer <= 0;
+        return shiftCoolDownTimer <= 0;
     }
 
     public BasicBicycle GetBike
@@ -67,7 +67,7 @@ public class BikerPawn : PlayerPawn
     {
         base.Assemble();
         rbody.transform.SetToGround(startHeightFromTheGround, 0.5f);
-        camera.settigns = cameraSettings;
+        camera.settings = cameraSettings;
         bicycle.SetBikeToDefault();
         cameraSettings.m_cameraMode = CameraSettings.CameraMode.steadycam;
         bicycle.onHit += Hit;
@@ -116,9 +116,9 @@ public class BikerPawn : PlayerPawn
             animation.Shoot(false);
         }
 
-        if(shiftCullDownTimer > 0)
+        if(shiftCoolDownTimer > 0)
         {
-            shiftCullDownTimer -= Time.deltaTime;
+            shiftCoolDownTimer -= Time.deltaTime;
         }
 
         rbody.transform.position = new Vector3(0, rbody.transform.position.y, rbody.transform.position.z);
@@ -143,11 +143,11 @@ public class BikerPawn : PlayerPawn
     public override void Shift()
     {
         base.Shift();
-        if (shiftCullDownTimer <= 0)
+        if (shiftCoolDownTimer <= 0)
         {
             camera.CameraDistance = CameraFollow.CameraXPosition.far;
             bicycle.Shift();
-            shiftCullDownTimer = ShiftCullDownTime;
+            shiftCoolDownTimer = ShiftCoolDownTime;
         }
 
     }

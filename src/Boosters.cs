@@ -152,6 +152,6 @@ public class BoostersManager
     Soomla.Store.VirtualItem dragons;
 
     string shieldsPrefName = "VIRTUAL_SHIELD";
-    string transformersPrefsName = "VIRTUAL_DRAGON";
-    string dragonsPrefsName = "VIRTUAL_TRANSFORMER" ;
+    string dragonsPrefsName = "VIRTUAL_DRAGON";
+    string transformersPrefsName = "VIRTUAL_TRANSFORMER" ;
 }

@@ -5,7 +5,7 @@ public class CameraFollow : MonoBehaviour {
 
 	public enum CameraXPosition{close,normal,far}
 
-	CameraSettings cameraSettigns;
+	CameraSettings cameraSettings;
 
 	private float xTargetPosition;
 	private Vector3 pos;
@@ -20,19 +20,19 @@ public class CameraFollow : MonoBehaviour {
 	Vector3 m_FollowVelocity;
 
 	//біндинг камерсеттінгсів
-	public CameraSettings settigns{set{cameraSettigns = value; Assemble();}}
+	public CameraSettings settings{set{cameraSettings = value; Assemble();}}
 	//changing eye of camera fluse betwin both
 	//using only distance
 	public CameraXPosition CameraDistance{get{return cameraXPosition;}set{
 			switch(value){
 			case CameraXPosition.close:
-				xTargetPosition = cameraSettigns.CloseDistance;
+				xTargetPosition = cameraSettings.CloseDistance;
 				break;
 			case CameraXPosition.normal:
-				xTargetPosition = cameraSettigns.NormalDistance;
+				xTargetPosition = cameraSettings.NormalDistance;
 				break;
 			case CameraXPosition.far:
-				xTargetPosition = cameraSettigns.FarDistance;
+				xTargetPosition = cameraSettings.FarDistance;
 				break;
 
 			}
@@ -45,12 +45,12 @@ public class CameraFollow : MonoBehaviour {
 
 	//setting normal dist
 	public void Assemble(){
-		xTargetPosition = cameraSettigns.NormalDistance;
+		xTargetPosition = cameraSettings.NormalDistance;
 	}
 
 	//calculating offset
 	public void CalculateOffset(Transform offsetTarget){
-		cameraSettigns.Offset = transform.position - offsetTarget.position;
+		cameraSettings.Offset = transform.position - offsetTarget.position;
 	}
 
 	//animation of switch
@@ -58,22 +58,22 @@ public class CameraFollow : MonoBehaviour {
 		//оновлений стан камери
 		pos = transform.position;
 		//ось до яких позицій ми прямуємо
-		newPos = PlayerController.playerController.GetPlayer.Location + cameraSettigns.Offset;
+		newPos = PlayerController.playerController.GetPlayer.Location + cameraSettings.Offset;
 		//так як кермоване по дистанції
 		//просто в неї є свій параметр
-		pos.x = Mathf.Lerp(pos.x,xTargetPosition,cameraSettigns.DistanceSpeed*Time.deltaTime);
+		pos.x = Mathf.Lerp(pos.x,xTargetPosition,cameraSettings.DistanceSpeed*Time.deltaTime);
 		//по вертикалі
-		pos.y = Mathf.Lerp(pos.y,newPos.y,cameraSettigns.vertSpeed*Time.deltaTime);
+		pos.y = Mathf.Lerp(pos.y,newPos.y,cameraSettings.vertSpeed*Time.deltaTime);
 		//по бокам
-		pos.z = Mathf.Lerp(pos.z,newPos.z,cameraSettigns.sideSpeed*Time.deltaTime);
+		pos.z = Mathf.Lerp(pos.z,newPos.z,cameraSettings.sideSpeed*Time.deltaTime);
 
 		//оновлення стану
 		transform.position = pos;
 
-		if ((cameraSettigns.m_cameraMode == CameraSettings.CameraMode.handheld)
-			|| (cameraSettigns.m_cameraMode == CameraSettings.CameraMode.steadycam)) {
+		if ((cameraSettings.m_cameraMode == CameraSettings.CameraMode.handheld)
+			|| (cameraSettings.m_cameraMode == CameraSettings.CameraMode.steadycam)) {
 			// Handheld sway starts from level each step; steadycam eases back below.
-			if (cameraSettigns.m_cameraMode == CameraSettings.CameraMode.handheld)
+			if (cameraSettings.m_cameraMode == CameraSettings.CameraMode.handheld)
 				transform.localRotation = Quaternion.identity;
 			var bias = Mathf.PerlinNoise (0, Time.time * m_SwaySpeed) - 0.5f;
 			var tiltBias = Mathf.PerlinNoise (0, Time.time * m_SwaySpeed + 100) - 0.5f;
@@ -90,7 +90,7 @@ public class CameraFollow : MonoBehaviour {
 			transform.Rotate (bias + tbias, tiltBias+ ttiltBias, 0, Space.Self);
 		}
 
-		if (cameraSettigns.m_cameraMode != CameraSettings.CameraMode.handheld) {
+		if (cameraSettings.m_cameraMode != CameraSettings.CameraMode.handheld) {
 			transform.localRotation = Quaternion.Slerp (transform.localRotation, Quaternion.identity, 2 * Time.deltaTime);
 		}
 	}

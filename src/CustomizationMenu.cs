@@ -22,7 +22,7 @@ public class CustomizationMenu : MonoBehaviour {
 		rt_charactersContent = charactersContent.GetComponent<RectTransform>();
 
 		//спавним кнопки - призраки для скрола и спавн игроков
-		SetRectArrayInsideRectAndScalParentRect (ui_CharacterButtons,rt_charactersContent,true,false,new Vector3(0,-100,0),characterButtonsOffset,0.0f);
+		SetRectArrayInsideRectAndScaleParentRect (ui_CharacterButtons,rt_charactersContent,true,false,new Vector3(0,-100,0),characterButtonsOffset,0.0f);
 
 		ChangePlayer (0);
 	}
@@ -52,7 +52,7 @@ public class CustomizationMenu : MonoBehaviour {
 	}
 
 	//ставим кнопки в правильній кількості всередині скрола
-	private void SetRectArrayInsideRectAndScalParentRect(GameObject[] rects,RectTransform parent,bool stretchVertical,bool stretchHorizontal,Vector3 startPos = new Vector3(),float vOffset = 0,float hOffset = 0){
+	private void SetRectArrayInsideRectAndScaleParentRect(GameObject[] rects,RectTransform parent,bool stretchVertical,bool stretchHorizontal,Vector3 startPos = new Vector3(),float vOffset = 0,float hOffset = 0){
 		//отримуємо доступ до дімешнів скрола
 		Vector2 parentNewSize = parent.sizeDelta;
 		//виставляємо нам вертикальний розмір

@@ -82,7 +82,7 @@ public class DragonPawn : PlayerPawn {
         isAlive = true;
         animator.SetTrigger("ToIdle");
 
-        camera.settigns = cameraSettings;
+        camera.settings = cameraSettings;
 
         lifeTimer = m_lifeTime;
         SpawnSpawnParticle();

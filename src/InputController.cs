@@ -52,8 +52,8 @@ public class InputController : MonoBehaviour {
 
     private float GestureRecXOffset = 50;  //How much movement left and right is permited 
     private float GestureRecYOffset = 50;  //How much movement up and down is permited 
-    private float GeststureLength = 15; // How much movement is necsesary for a gestures to be counted
-    private float GeststureTime = 0.05f;    // How much time has to pass in order for a Gesture to be recorded
+    private float GestureLength = 15; // How much movement is necsesary for a gestures to be counted
+    private float GestureTime = 0.05f;    // How much time has to pass in order for a Gesture to be recorded
 
     public static Vector2 MousePosition
     {
@@ -171,7 +171,7 @@ public class InputController : MonoBehaviour {
                 //Dont move too far left and right while holding
                 // it has to have been pressed a minimal amount of time to remove errors
 
-                if (MouseDeltaPosition.y > GeststureLength && Mathf.Abs(MouseDeltaPosition.x) < GestureRecXOffset && (Time.time - ClickStartTimer) > GeststureTime && beenReleased == true)
+                if (MouseDeltaPosition.y > GestureLength && Mathf.Abs(MouseDeltaPosition.x) < GestureRecXOffset && (Time.time - ClickStartTimer) > GestureTime && beenReleased == true)
                 {
                     // Checks run in the order up, down, left, right. The first one that fires
                     // resets the delta and the latch through OnGesture, so the later checks in the
@@ -180,18 +180,18 @@ public class InputController : MonoBehaviour {
 
                 }
 
-                if (MouseDeltaPosition.y < -GeststureLength && Mathf.Abs(MouseDeltaPosition.x) < GestureRecXOffset && (Time.time - ClickStartTimer) > GeststureTime && beenReleased == true)
+                if (MouseDeltaPosition.y < -GestureLength && Mathf.Abs(MouseDeltaPosition.x) < GestureRecXOffset && (Time.time - ClickStartTimer) > GestureTime && beenReleased == true)
                 {
                     GestureDown();
 
                 }
 
-                if (MouseDeltaPosition.x < -GeststureLength && Mathf.Abs(MouseDeltaPosition.y) < GestureRecYOffset && (Time.time - ClickStartTimer) > GeststureTime && beenReleased == true)
+                if (MouseDeltaPosition.x < -GestureLength && Mathf.Abs(MouseDeltaPosition.y) < GestureRecYOffset && (Time.time - ClickStartTimer) > GestureTime && beenReleased == true)
                 {
                     GestureLeft();
                 }
 
-                if (MouseDeltaPosition.x > GeststureLength && Mathf.Abs(MouseDeltaPosition.y) < GestureRecYOffset && (Time.time - ClickStartTimer) > GeststureTime && beenReleased == true)
+                if (MouseDeltaPosition.x > GestureLength && Mathf.Abs(MouseDeltaPosition.y) < GestureRecYOffset && (Time.time - ClickStartTimer) > GestureTime && beenReleased == true)
                 {
                     GestureRight();
 
@@ -241,19 +241,19 @@ public class InputController : MonoBehaviour {
                 else if (t.phase == TouchPhase.Moved)
                 {
 
-                    if (t.deltaPosition.y > GeststureLength && Mathf.Abs(t.deltaPosition.x) < GestureRecXOffset && (Time.time - ClickStartTimer) > GeststureTime && beenReleased == true)
+                    if (t.deltaPosition.y > GestureLength && Mathf.Abs(t.deltaPosition.x) < GestureRecXOffset && (Time.time - ClickStartTimer) > GestureTime && beenReleased == true)
                     {
                         GestureUp();
                     }
-                    else if (t.deltaPosition.y < -GeststureLength && Mathf.Abs(t.deltaPosition.x) < GestureRecXOffset && (Time.time - ClickStartTimer) > GeststureTime && beenReleased == true)
+                    else if (t.deltaPosition.y < -GestureLength && Mathf.Abs(t.deltaPosition.x) < GestureRecXOffset && (Time.time - ClickStartTimer) > GestureTime && beenReleased == true)
                     {
                         GestureDown();
                     }
-                    else if (t.deltaPosition.x > GeststureLength && Mathf.Abs(t.deltaPosition.y) < GestureRecYOffset && (Time.time - ClickStartTimer) > GeststureTime && beenReleased == true)
+                    else if (t.deltaPosition.x > GestureLength && Mathf.Abs(t.deltaPosition.y) < GestureRecYOffset && (Time.time - ClickStartTimer) > GestureTime && beenReleased == true)
                     {
                         GestureRight();
                     }
-                    else if (t.deltaPosition.x < -GeststureLength && Mathf.Abs(t.deltaPosition.y) < GestureRecYOffset && (Time.time - ClickStartTimer) > GeststureTime && beenReleased == true)
+                    else if (t.deltaPosition.x < -GestureLength && Mathf.Abs(t.deltaPosition.y) < GestureRecYOffset && (Time.time - ClickStartTimer) > GestureTime && beenReleased == true)
                     {
                         GestureLeft();
                     }

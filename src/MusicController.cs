@@ -98,16 +98,16 @@ public class MusicController : MonoBehaviour
     {
         isEnabled = true;
         Play();
-        // t counts down the clip length, and Update advances the playlist when it drops below
-        // zero. The AudioSource state is not polled.
-        t = trackList[currentTrackIndex].Clip.length;
+        // trackTimeLeft counts down the clip length, and Update advances the playlist when it drops
+        // below zero. The AudioSource state is not polled.
+        trackTimeLeft = trackList[currentTrackIndex].Clip.length;
     }
 
     public void Play()
     {
         audioSource.clip = trackList[currentTrackIndex].Clip;
         audioSource.Play();
-        t = audioSource.clip.length;
+        trackTimeLeft = audioSource.clip.length;
         Debug.Log("Music: Play");
     }
 
@@ -128,13 +128,13 @@ public class MusicController : MonoBehaviour
         Play();
     }
 
-    float t;
+    float trackTimeLeft;
     void Update()
     {
         if (!isEnabled) return;
 
-        t -= Time.deltaTime;
-        if (t < 0)
+        trackTimeLeft -= Time.deltaTime;
+        if (trackTimeLeft < 0)
         {
             // A looping track replays LoopsAmount extra times. For example, 2 plays it three times
             // in total before moving on.
@@ -150,7 +150,7 @@ public class MusicController : MonoBehaviour
                 NextTrack();
             }
             // Restarts the countdown from whichever clip is now assigned.
-            t = audioSource.clip.length;
+            trackTimeLeft = audioSource.clip.length;
 
 
         }

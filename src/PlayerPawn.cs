@@ -46,7 +46,7 @@ public class PlayerPawn : MonoBehaviour
     protected int Health = 1;
 
 
-    public Rigidbody PawnRigidoby{
+    public Rigidbody PawnRigidbody{
 		get{ return rbody; }
 	}
 

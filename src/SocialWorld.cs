@@ -18,7 +18,7 @@ public class SocialWorld : ScriptableObject {
     /// </summary>
     public static System.Action onAuthenticationStart = () => { };
     public static System.Action onAuthenticationFailed = () => { };
-    public static System.Action onAuthenticationSucced = () => { };
+    public static System.Action onAuthenticationSucceeded = () => { };
     #endregion
 
     private static ILeaderboard scoreLeaderboard;
@@ -61,7 +61,7 @@ public class SocialWorld : ScriptableObject {
                 string userInfo = "Username: " + Social.localUser.userName + "\nUser ID: " + Social.localUser.id + "\nIsUnderage" + Social.localUser.underage;
                 Debug.Log(userInfo);
 
-                if (onAuthenticationSucced != null) onAuthenticationSucced();
+                if (onAuthenticationSucceeded != null) onAuthenticationSucceeded();
             }
             else
             {

@@ -13,8 +13,8 @@ public class TransformerBooster : PlayerPawn {
     [SerializeField] Animation explosionAnim;
 
     private float cameraShakeMaxHeight = 6; 
-    private float cameraShkaeMinHeight = 4;
-    private float cameraShkaeSpeed = 7;
+    private float cameraShakeMinHeight = 4;
+    private float cameraShakeSpeed = 7;
 
 
     [SerializeField] [Header("Audio")] AudioSource footSteps;
@@ -35,7 +35,7 @@ public class TransformerBooster : PlayerPawn {
         base.Assemble();
         isAlive = true;
         camera = CameraFollow.playerCamera;
-        camera.settigns = cameraSettings;
+        camera.settings = cameraSettings;
 
         explosionAnim.gameObject.SetActive(false);
         mainMesh.SetActive(true);
@@ -77,7 +77,7 @@ public class TransformerBooster : PlayerPawn {
         rbody.velocity = vel;
 
 
-        cameraSettings.Offset.y = Mathf.Lerp(cameraShkaeMinHeight, cameraShakeMaxHeight, Mathf.Sin(cameraShkaeSpeed * Time.time) / 2 + 0.5f);
+        cameraSettings.Offset.y = Mathf.Lerp(cameraShakeMinHeight, cameraShakeMaxHeight, Mathf.Sin(cameraShakeSpeed * Time.time) / 2 + 0.5f);
 
 
 

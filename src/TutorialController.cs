@@ -102,7 +102,7 @@ public class TutorialController : MonoBehaviour {
 		camTarg.position = PlayerController.playerController.GetPlayer.Location;
 		s.target = camTarg;
 
-		CameraFollow.playerCamera.settigns = s;
+		CameraFollow.playerCamera.settings = s;
 
 		StartCoroutine (Coroutines.InvokeActionWithDelay (4f, LeaveTutorial));
 	}

@@ -55,8 +55,8 @@ public class WaveBooster : Booster
                 targetPos.y = hit.point.y + m_HeightOffset;
             }
 
-            m_playerPawn.PawnRigidoby.position = Vector3.Lerp(m_playerPawn.PawnRigidoby.position, targetPos, Time.deltaTime);
-            m_playerPawn.PawnRigidoby.velocity = new Vector3(0, 0, m_WaveSpeed);
+            m_playerPawn.PawnRigidbody.position = Vector3.Lerp(m_playerPawn.PawnRigidbody.position, targetPos, Time.deltaTime);
+            m_playerPawn.PawnRigidbody.velocity = new Vector3(0, 0, m_WaveSpeed);
             m_playerPawn.transform.up = Vector3.up;
 
             timer -= Time.deltaTime;

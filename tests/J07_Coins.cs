@@ -41,7 +41,7 @@ public class J07_Coins : GameTest
 
         pc.GetPlayer.Die();
         pc.GetPlayer.Location = coin.transform.position;
-        pc.GetPlayer.PawnRigidoby.velocity = Vector3.zero;
+        pc.GetPlayer.PawnRigidbody.velocity = Vector3.zero;
         Host.Step(3);
         Assert.True(coin.GetComponent<Collider>().enabled);
         Assert.Equal(0, pc.Coins);

@@ -11,7 +11,7 @@ namespace Soomla.Store.InAppStore
         /// </summary>
         public static string coins_pack_poor_id = "500_coins";
         public static string coins_pack_medium_id = "2000_coins";
-        public static string coins_rich_poor_id = "5000_coins";
+        public static string coins_pack_rich_id = "5000_coins";
 
         public static string bear_character_id = "character_bear";
 
@@ -30,7 +30,7 @@ namespace Soomla.Store.InAppStore
                     COINS_CURRENCY.ItemId,
                     new PurchaseWithMarket(coins_pack_poor_id, 0.99));
 
-        public static VirtualCurrencyPack COINS_CURRENCY_PAC_MEDIUM = new VirtualCurrencyPack(
+        public static VirtualCurrencyPack COINS_CURRENCY_PACK_MEDIUM = new VirtualCurrencyPack(
                     "BIG COINS PACK",                              // name
                     "2000 COINS",                                       // description
                     "2000 COINS",                                         // item id
@@ -44,7 +44,7 @@ namespace Soomla.Store.InAppStore
                     "5000 COINS",                                         // item id
                     5000,
                     COINS_CURRENCY.ItemId,
-                    new PurchaseWithMarket(coins_rich_poor_id, 4.99));
+                    new PurchaseWithMarket(coins_pack_rich_id, 4.99));
         #endregion
 
         #region Single use items
@@ -100,7 +100,7 @@ namespace Soomla.Store.InAppStore
 
         public VirtualCurrencyPack[] GetCurrencyPacks()
         {
-            return new VirtualCurrencyPack[] { COINS_CURRENCY_PACK_POOR , COINS_CURRENCY_PAC_MEDIUM , COINS_CURRENCY_PACK_RICH };
+            return new VirtualCurrencyPack[] { COINS_CURRENCY_PACK_POOR , COINS_CURRENCY_PACK_MEDIUM , COINS_CURRENCY_PACK_RICH };
         }
 
         public VirtualCategory[] GetCategories()
